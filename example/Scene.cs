@@ -90,8 +90,9 @@ public static class Scene
 
         var groups = Obj("Groups");
         Add<GroupManager>(groups, "myTranform", groups.transform);
-        var player = BuildPlayer();
-        BuildUi(player);
+        var inventoryUi = Ui("Inventory UI", null, 0, 0);
+        var player = BuildPlayer(inventoryUi.transform);
+        BuildUi(player, inventoryUi);
         for (int i = 0; i < itemPositions.Length; i++)
         {
             BuildItem(i, itemPositions[i]);
@@ -110,11 +111,11 @@ public static class Scene
         thief.Set("myHandsTransform", Obj("Hands", thief.bodyPartsTransform, 0, 0.5f).transform, "myLayerMask", (LayerMask)(1 << ItemLayer));
     }
 
-    private static Movement BuildPlayer()
+    private static Movement BuildPlayer(Transform inventoryUi)
     {
         var player = Obj("Player", null, 0, 0, "Player");
         var root = player.transform;
-        var body = Rigidbody(player);
+        var body = player.AddComponent<Rigidbody2D>();
         Box(player, 0.8f, 0.8f, false);
         Box(player, 0.8f, 0.8f, true);
         var source = Audio(player);
@@ -155,14 +156,12 @@ public static class Scene
             "arrowSprite", moveArrow, "dirSpaceSprite", dirSpace, "myInventoryManager", inventory, "myAnimator", walk,
             "myJellySprite", jelly.AddComponent<UnityJellySprite>(), "normalCol", Color.white, "slowCol", new Color(0.5f, 0.5f, 1),
             "stepClip", Clip("step"), "stopClip", Clip("stop"), "normalSpeed", 5f, "slowSpeed", 2.5f, "attack", 0.2f, "decay", 0.2f, "release", 0.2f);
-        var slots = Enumerable.Range(0, 4).Select(i => Sprite("Slot " + i, root, -0.45f + 0.3f * i, 0.8f)).ToArray();
-        var slotImages = Enumerable.Range(0, 4).Select(i => Image("Slot Image " + i, null, 30 + 50 * i, 30, 40, 40)).ToArray();
+        // Four slots over the player and four on the canvas, empty at first.
+        var empty = Art("empty slot");
+        var slots = Enumerable.Range(0, 4).Select(i => Obj("Slot " + i, root, -0.45f + 0.3f * i, 0.8f).AddComponent<SpriteRenderer>()).ToArray();
+        var slotImages = Enumerable.Range(0, 4).Select(i => Add<Image>(Ui("Slot Image " + i, inventoryUi, 30 + 50 * i, 30, 40, 40), "sprite", empty)).ToArray();
         var visual = Add<PlayerInventoryVisual>(player, "playerInventory", inventory, "myTransform", root, "playerTransform", root,
-            "myImages", slots, "myImagesCanvas", slotImages, "emptySprite", Art("empty slot"));
-        foreach (var slot in slots)
-        {
-            slot.sprite = null;
-        }
+            "myImages", slots, "myImagesCanvas", slotImages, "emptySprite", empty);
         inventory.Set("throwObj", throwDir.transform, "bodyPartsAimTransform", bodyAim.transform, "aimDirTransform", aimArrow.transform,
             "myVisualInvetory", visual, "sightLineImage", sightLine, "throwArmSprite", throwArm.gameObject, "holdArmSprite", holdArm.gameObject,
             "myAudioSource", source, "myAnimator", walk, "handTransform", hand.transform, "pickUpClip", Clip("pick up"));
@@ -171,18 +170,11 @@ public static class Scene
         return movement;
     }
 
-    private static Rigidbody2D Rigidbody(GameObject gameObject) => gameObject.AddComponent<Rigidbody2D>();
-
-    private static void BuildUi(Movement player)
+    private static void BuildUi(Movement player, GameObject inventoryUi)
     {
         var gameplayScore = Ui("Score UI", null, 0, 0);
-        var inventoryUi = Ui("Inventory UI", null, 0, 0);
         var moveUi = Ui("Move UI", null, 0, 0);
         var aimUi = Ui("Aim UI", null, 0, 0);
-        foreach (var slot in Enumerable.Range(0, 4).Select(i => Engine.Find("Slot Image " + i)))
-        {
-            slot.transform.SetParent(inventoryUi.transform);
-        }
         foreach (var ui in new[] { gameplayScore, inventoryUi, moveUi, aimUi })
         {
             ui.SetActive(false);
@@ -278,7 +270,7 @@ public static class Scene
     {
         var item = Obj("Item " + index, null, position.x, position.y, "Item", ItemLayer);
         var root = item.transform;
-        var body = Rigidbody(item);
+        var body = item.AddComponent<Rigidbody2D>();
         var box = Box(item, 0.8f, 0.8f, false);
         var art = Sprite("Item Art", root);
         var shadow = Sprite("Item Shadow", root);

@@ -74,7 +74,6 @@ namespace UnityEngine
             this.z = z;
         }
 
-        public static Vector3 zero => new Vector3(0, 0, 0);
         public static Vector3 one => new Vector3(1, 1, 1);
 
         public float sqrMagnitude => x * x + y * y + z * z;
@@ -99,10 +98,6 @@ namespace UnityEngine
     public struct Quaternion
     {
         internal float zDegrees;
-
-        public static Quaternion identity => new Quaternion();
-
-        public static Quaternion Euler(float x, float y, float z) => new Quaternion { zDegrees = z };
     }
 
     public struct Color
