@@ -5,37 +5,18 @@ using Xunit;
 /// <summary>Grouping, the end of the game and the restart.</summary>
 public class GroupTests
 {
-    /// <summary>Puts an item down where a carried item lands, as ThiefCreature.DropItem does.</summary>
-    public static void Drop(int index, float x, float y)
-    {
-        var item = Host.Item(index);
-        item.SetPosition(new Vector2(x, y));
-        item.TurnStuffOn();
-        item.myMovement.GetDropped();
-        Host.Run("wait 0.1");
-    }
-
-    /// <summary>Seed 23: triangles at (3,0) and (9,0), circles at (6,0), (3,-3), (6,-3) and (9,-3).</summary>
-    public static void StackFourCircles()
-    {
-        Host.Start(23, null, Host.Begin);
-        Drop(1, 10, -3);
-        Drop(0, 7.5f, -2);
-        Drop(3, 7.5f, -3);
-    }
-
     [Fact]
     public void LandingBetweenTwoGroupsBringsNeighboursIntoTheLargerAndLeavesOtherShapesApart()
     {
         Host.Start(23, null, Host.Begin);
-        Drop(1, 10, -3);
+        Host.Drop(1, 10, -3);
         var larger = Host.Item(5).myGroup;
         var smaller = Host.Item(4).myGroup;
         Assert.Equal(2, larger.GetItemCount());
         Assert.Equal(1, smaller.GetItemCount());
 
-        Drop(0, 7.5f, -2);
-        Drop(3, 7.5f, -3);
+        Host.Drop(0, 7.5f, -2);
+        Host.Drop(3, 7.5f, -3);
         foreach (int circle in new[] { 1, 3, 4, 5 })
         {
             Assert.Same(larger, Host.Item(circle).myGroup);

@@ -43,6 +43,25 @@ public static class Host
 
     public static int Held => ((List<ItemDetails>)PlayerInventoryManager.playerInventoryManager.Get("myItems")).Count;
 
+    /// <summary>Puts an item down where a carried item lands, as ThiefCreature.DropItem does.</summary>
+    public static void Drop(int index, float x, float y)
+    {
+        var item = Item(index);
+        item.SetPosition(new Vector2(x, y));
+        item.TurnStuffOn();
+        item.myMovement.GetDropped();
+        Run("wait 0.1");
+    }
+
+    /// <summary>Seed 23: triangles at (3,0) and (9,0), circles at (6,0), (3,-3), (6,-3) and (9,-3).</summary>
+    public static void StackFourCircles()
+    {
+        Start(23, null, Begin);
+        Drop(1, 10, -3);
+        Drop(0, 7.5f, -2);
+        Drop(3, 7.5f, -3);
+    }
+
     public static string TempPrefs()
     {
         string path = Path.GetTempFileName();

@@ -90,7 +90,7 @@ public class RoomTests
     [Fact]
     public void ThiefTakesAnItemFromTheLargestStackAndDropsItAtAWall()
     {
-        GroupTests.StackFourCircles();
+        Host.StackFourCircles();
         var thief = Host.Find<ThiefCreature>("Raccoon");
         var stack = Host.Item(5).myGroup;
         for (int second = 0; second < 120 && thief.Get("detailsInHand") == null; second++)
