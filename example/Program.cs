@@ -73,7 +73,7 @@ public static class Session
                 Click(words[1], words[2], words.Length > 3 ? words[3] : null);
                 break;
             case "slide":
-                Engine.Find(words[1]).GetComponent<Slider>().value = Number(2);
+                Target(words[1]).GetComponent<Slider>().value = Number(2);
                 Click(words[1], "SliderVolume", null);
                 break;
             case "screen":
@@ -94,10 +94,13 @@ public static class Session
         Input.touches = new Touch[0];
     }
 
+    /// <summary>The object a command names, with _ for a space.</summary>
+    private static GameObject Target(string objectName) => Engine.Find(objectName.Replace('_', ' '));
+
     /// <summary>What a UI button does: calls the method on the object's components.</summary>
     private static void Click(string objectName, string method, string argument)
     {
-        var target = Engine.Find(objectName.Replace('_', ' '));
+        var target = Target(objectName);
         if (target is null)
         {
             Console.WriteLine("no object " + objectName);

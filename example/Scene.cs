@@ -234,10 +234,11 @@ public static class Scene
         var main = Ui("Main Page", options.transform, 0, 0);
         var audio = Ui("Audio Page", options.transform, closed.x, closed.y);
         var controls = Ui("Controls Page", options.transform, closed.x, closed.y);
-        Label("Credits", Ui("Credits Page", options.transform, closed.x, closed.y).transform, 0, 0, "Made by the team");
+        var credits = Ui("Credits Page", options.transform, closed.x, closed.y);
+        Label("Credits", credits.transform, 0, 0, "Made by the team");
         Add<OptionsMenuController>(options, "myAnimator", options.AddComponent<Animator>(), "myAudioSource", Audio(options),
             "mainTransform", main.transform, "audioTransform", audio.transform, "controlsTransform", controls.transform,
-            "creditsTransform", Engine.Find("Credits Page").transform, "backgroundImage", Image("Options Background", null, 400, 240, 800, 480, false),
+            "creditsTransform", credits.transform, "backgroundImage", Image("Options Background", null, 400, 240, 800, 480, false),
             "subMenu_openPos", new Vector2(0, 0), "subMenu_closePos", closed, "openClip", Clip("open"), "closeClip", Clip("close"));
         var locations = new[] { "Whole Screen", "Bottom Left", "Top Left", "Top Right", "Bottom Right" }.ToList();
         var types = new[] { "Hold", "Swipe" }.ToList();

@@ -12,11 +12,11 @@ namespace UnityEngine
         public Vector2 velocity;
     }
 
-    public class Collider2D : Behaviour
+    public abstract class Collider2D : Behaviour
     {
         public bool isTrigger;
 
-        internal virtual (Vector2 min, Vector2 max) Box() => (transform.position, transform.position);
+        internal abstract (Vector2 min, Vector2 max) Box();
     }
 
     public class BoxCollider2D : Collider2D
