@@ -196,7 +196,8 @@ public class ItemDetails : MonoBehaviour
         }
         if(withinReach.Count == 0)
         {
-            StartGroup();
+            // A grouped item keeps its group; an ungrouped one starts a new group.
+            GetNotifiedAboutBiggerGroup(null);
         }
         else
         {

@@ -29,6 +29,21 @@ public class GroupTests
         Assert.Equal(Rect("Score Circle").sizeDelta.x, Rect("Score Fill Circle").sizeDelta.x, 2);
     }
 
+    [Fact]
+    public void AThrowThatHitsALoneRestingItemOfItsShapeJoinsItsGroupAndKeepsThePoolWhole()
+    {
+        // Seed 3: the square at (3,0) is picked up and thrown onto the square resting at (3,-3).
+        Host.Start(3, null, Host.Begin);
+        Host.Walk(100, 0, 1.2f);
+        var pool = GroupManager.groupManager.availableGroups;
+        int before = pool.Count;
+        Host.Throw(-103, -103);
+
+        Assert.Same(Host.Item(3).myGroup, Host.Item(0).myGroup);
+        Assert.Equal(2, Host.Item(3).myGroup.GetItemCount());
+        Assert.Equal(before, pool.Count);
+    }
+
     private static RectTransform Rect(string name) => (RectTransform)Engine.Find(name).transform;
 
     [Fact]
