@@ -26,7 +26,7 @@ public class GroupTests
         Assert.Equal(1, Host.Item(0).myGroup.GetItemCount());
         Assert.Equal("4", larger.myText.text);
         Assert.Equal(larger.color_Circle, larger.myText.color);
-        Assert.Equal(Rect("Score Circle").sizeDelta.x, Rect("Score Fill Circle").sizeDelta.x, 2);
+        Assert.Equal(Host.Rect("Score Circle").sizeDelta.x, Host.Rect("Score Fill Circle").sizeDelta.x, 2);
     }
 
     [Fact]
@@ -43,8 +43,6 @@ public class GroupTests
         Assert.Equal(2, Host.Item(3).myGroup.GetItemCount());
         Assert.Equal(before, pool.Count);
     }
-
-    private static RectTransform Rect(string name) => (RectTransform)Engine.Find(name).transform;
 
     [Fact]
     public void GameEndsWhenEveryShapeStandsInOneGroupAndATapRestartsOnTheTitle()

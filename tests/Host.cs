@@ -39,6 +39,8 @@ public static class Host
 
     public static T Find<T>(string name) => Engine.Find(name).GetComponent<T>();
 
+    public static RectTransform Rect(string name) => (RectTransform)Engine.Find(name).transform;
+
     public static ItemDetails Item(int index) => Find<ItemDetails>("Item " + index);
 
     public static int Held => ((List<ItemDetails>)PlayerInventoryManager.playerInventoryManager.Get("myItems")).Count;

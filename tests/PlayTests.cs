@@ -7,25 +7,23 @@ using Xunit;
 /// <summary>The score bar, the start, walking, picking up and throwing.</summary>
 public class PlayTests
 {
-    private static RectTransform Rect(string name) => (RectTransform)Engine.Find(name).transform;
-
     [Fact]
     public void ScoreBarSizesSegmentsByShareAndEndsTheGameOnceEveryShapeIsComplete()
     {
         // Seed 7 gives one square, three circles and two triangles.
         Host.Start(7, null, "wait 0.1");
         float usable = 600 - 10;
-        Assert.Equal(usable / 6, Rect("Score Square").sizeDelta.x, 2);
-        Assert.Equal(usable / 2, Rect("Score Circle").sizeDelta.x, 2);
-        Assert.Equal(usable / 3, Rect("Score Triangle").sizeDelta.x, 2);
-        Assert.Equal(Rect("Score Square").localPosition.x + usable / 6, Rect("Score Circle").localPosition.x, 2);
-        Assert.Equal(Rect("Score Circle").localPosition.x + usable / 2, Rect("Score Triangle").localPosition.x, 2);
+        Assert.Equal(usable / 6, Host.Rect("Score Square").sizeDelta.x, 2);
+        Assert.Equal(usable / 2, Host.Rect("Score Circle").sizeDelta.x, 2);
+        Assert.Equal(usable / 3, Host.Rect("Score Triangle").sizeDelta.x, 2);
+        Assert.Equal(Host.Rect("Score Square").localPosition.x + usable / 6, Host.Rect("Score Circle").localPosition.x, 2);
+        Assert.Equal(Host.Rect("Score Circle").localPosition.x + usable / 2, Host.Rect("Score Triangle").localPosition.x, 2);
 
         bool raised = false;
         EndGame.GameEnded onEnd = () => raised = true;
         EndGame.gameEnded += onEnd;
         ItemTypes.itemTypes.CompileRankings(new Dictionary<string, int> { { "Square", 1 }, { "Circle", 2 }, { "Triangle", 2 } });
-        Assert.Equal(usable / 2 * 2 / 3, Rect("Score Fill Circle").sizeDelta.x, 2);
+        Assert.Equal(usable / 2 * 2 / 3, Host.Rect("Score Fill Circle").sizeDelta.x, 2);
         Assert.False(EndGame.endGame.ending);
         ItemTypes.itemTypes.CompileRankings(new Dictionary<string, int> { { "Square", 1 }, { "Circle", 3 }, { "Triangle", 2 } });
         EndGame.gameEnded -= onEnd;
