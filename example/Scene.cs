@@ -98,9 +98,9 @@ public static class Scene
             BuildItem(i, itemPositions[i]);
         }
 
-        BuildFurniture("Sofa", -6, 4, 0);
-        BuildFurniture("Shelf", 20, -5, 0);
-        var prefab = Engine.Prefab(BuildFurniture("Armchair", 0, 0, 0));
+        BuildFurniture("Sofa", -6, 4);
+        BuildFurniture("Shelf", 20, -5);
+        var prefab = Engine.Prefab(BuildFurniture("Armchair", 0, 0));
         var rug = Obj("Rug", null, 3, 6, "Rug");
         Sprite("Rug Art", rug.transform);
         Box(rug, 1, 1, true);
@@ -297,10 +297,9 @@ public static class Scene
             "myHeightController", height, "itemLayer", (LayerMask)(1 << ItemLayer), "myGroup", itemGroup, "myMovement", movement);
     }
 
-    private static GameObject BuildFurniture(string name, float x, float y, float angle)
+    private static GameObject BuildFurniture(string name, float x, float y)
     {
         var piece = Obj(name, null, x, y, "Furniture");
-        piece.transform.localEulerAngles = new Vector3(0, 0, angle);
         Sprite(name + " Art", piece.transform);
         Add<FurnitureController>(piece, "myTransform", piece.transform, "myGameObject", piece, "myBoxCollider", Box(piece, 2f, 1.5f, true),
             "myAudioSource", Audio(piece), "mountClip", Clip("mount"), "dismountClip", Clip("dismount"), "normalSize", Vector3.one,
