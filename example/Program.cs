@@ -138,7 +138,7 @@ public static class Session
                         parts.Add("particles");
                         break;
                     case AudioSource a when a.isPlaying:
-                        parts.Add($"playing {a.clip.name} volume {a.volume:0.##}");
+                        parts.Add($"playing {a.clip.name} at {a.time:0.0} s volume {a.volume:0.##}");
                         break;
                     case Slider s:
                         parts.Add($"slider {s.value}");
