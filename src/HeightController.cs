@@ -35,12 +35,12 @@ public class HeightController : MonoBehaviour
 
         if(myFurniture.Count > 0)
         {
-            // A destroyed furniture piece compares equal to null, so the object drops back to
-            // ground height without an exit event.
+            // A destroyed furniture piece compares equal to null and sends no exit event; it is
+            // forgotten, and the object takes the latest remaining piece's height or the ground.
             if (myFurniture[0] == null)
             {
-                myFurniture= new List<FurnitureController>();
-                heightMod = 0f;
+                myFurniture.RemoveAt(0);
+                heightMod = myFurniture.Count > 0 ? myFurniture[myFurniture.Count - 1].myHeightMod : 0f;
                 if (autoGrow == true)
                 {
                     StopCoroutine("ChangeSize");

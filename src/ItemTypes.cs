@@ -83,7 +83,7 @@ public class ItemTypes : MonoBehaviour
     {
         if(totalItemDict.ContainsKey("Square"))
         {
-            float pct = (float)totalItemDict["Square"] / totalItemNum;
+            float pct = (float)totalItemDict["Square"] / Mathf.Max(totalItemNum, 1);
             scoreImage_Square.sizeDelta = new Vector2(pct * (scoreImage_BackGround.sizeDelta.x - buffer), scoreImage_Square.sizeDelta.y);
 
             // Circle starts at Square's right edge, so Square must be sized first; Triangle below
@@ -98,7 +98,7 @@ public class ItemTypes : MonoBehaviour
 
         if (totalItemDict.ContainsKey("Circle"))
         {
-            float pct = (float)totalItemDict["Circle"] / totalItemNum;
+            float pct = (float)totalItemDict["Circle"] / Mathf.Max(totalItemNum, 1);
             scoreImage_Circle.sizeDelta = new Vector2(pct * (scoreImage_BackGround.sizeDelta.x - buffer), scoreImage_Circle.sizeDelta.y);
 
             label_Circle.localPosition = new Vector2(scoreImage_Circle.localPosition.x + scoreImage_Circle.sizeDelta.x / 2, scoreImage_Circle.localPosition.y);
@@ -107,7 +107,7 @@ public class ItemTypes : MonoBehaviour
 
         if (totalItemDict.ContainsKey("Triangle"))
         {
-            float pct = (float)totalItemDict["Triangle"] / totalItemNum;
+            float pct = (float)totalItemDict["Triangle"] / Mathf.Max(totalItemNum, 1);
             scoreImage_Triangle.localPosition = new Vector2(scoreImage_Circle.localPosition.x + scoreImage_Circle.sizeDelta.x, scoreImage_Triangle.localPosition.y);
             scoreImage_Triangle.sizeDelta = new Vector2(pct * (scoreImage_BackGround.sizeDelta.x - buffer), scoreImage_Triangle.sizeDelta.y);
 

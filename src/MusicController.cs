@@ -40,8 +40,8 @@ public class MusicController : MonoBehaviour
 
         int clipIndex = Random.Range(0, myMusic.Length);
         myAudioSource.clip = myMusic[clipIndex];
-        // Playback starts one second before the clip's end.
-        myAudioSource.time = myAudioSource.clip.length - 1;
+        // Playback starts at the clip's beginning.
+        myAudioSource.time = 0;
         // Started by name, so the coroutine method must keep this name.
         StartCoroutine("RaiseVolume");
         myAudioSource.Play();

@@ -60,6 +60,11 @@ public class PlayerInventoryManager : MonoBehaviour
         EndGame.gameEnded += End;
     }
 
+    private void OnDestroy()
+    {
+        EndGame.gameEnded -= End;
+    }
+
     // Update is called once per frame
     void Update()
     {

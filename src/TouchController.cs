@@ -110,6 +110,12 @@ public class TouchController : MonoBehaviour
     /// </summary>
     private void DetermineControls(Touch touch)
     {
+        // Only fingers 0 and 1 are tracked.
+        if(touch.fingerId > 1)
+        {
+            return;
+        }
+
         Vector3[] touchDetails = new Vector3[3];
         touchDetails = GetDirection(touch);
 

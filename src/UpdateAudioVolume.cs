@@ -12,7 +12,7 @@ public class UpdateAudioVolume : MonoBehaviour
 
     void Start()
     {
-        // Subscribes without unsubscribing; the null check below guards a destroyed source.
+        // Unsubscribed in OnDestroy; the null check below guards a destroyed source.
         if(!music)
         {
             OptionController.soundFXUpdate += UpdateVolume;
@@ -24,6 +24,12 @@ public class UpdateAudioVolume : MonoBehaviour
         }
         
         UpdateVolume();
+    }
+
+    void OnDestroy()
+    {
+        OptionController.soundFXUpdate -= UpdateVolume;
+        OptionController.musicUpdate -= UpdateVolume;
     }
 
     void UpdateVolume()

@@ -126,6 +126,7 @@ namespace UnityEngine
         public static float Clamp01(float value) => Clamp(value, 0, 1);
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
         public static float Floor(float f) => MathF.Floor(f);
+        public static int Max(int a, int b) => Math.Max(a, b);
         public static float Repeat(float t, float length) => t - MathF.Floor(t / length) * length;
     }
 

@@ -40,12 +40,12 @@ public class PlayTests
         Assert.Equal("title music", music.clip.name);
         Assert.False(Host.Find<Text>("Instructions").enabled);
 
-        // The title clip ends with the instructions and a game track that starts near its end and
-        // ramps its volume up.
+        // The title clip ends with the instructions and a game track that starts at its beginning
+        // and ramps its volume up.
         Host.Run("wait 2.01");
         Assert.True(Host.Find<Text>("Instructions").enabled);
         Assert.StartsWith("track", music.clip.name);
-        Assert.True(music.time >= music.clip.length - 1);
+        Assert.True(music.time < 0.1f);
         Assert.True(music.volume < 0.8f);
         Host.Run("wait 1");
         Assert.Equal(0.8f, music.volume, 3);
