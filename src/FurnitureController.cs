@@ -39,10 +39,8 @@ public class FurnitureController : MonoBehaviour
     {
         // Applied only after the one-second overlap window, so the spawn checks run against the
         // collider as set in the scene.
-        Vector2 newOffset = new Vector2(0.5f, -0.25f);
-        myBoxCollider.offset = newOffset;
-        Vector2 newSize = new Vector2(1.75f, 1.25f);
-        myBoxCollider.size = newSize;
+        myBoxCollider.offset = new Vector2(0.5f, -0.25f);
+        myBoxCollider.size = new Vector2(1.75f, 1.25f);
     }
 
     private void CompareRotations(FurnitureController newFurniture)
@@ -65,8 +63,7 @@ public class FurnitureController : MonoBehaviour
 
     public Vector3 GetRotation()
     {
-        Vector3 returnInfo = myTransform.eulerAngles;
-        return returnInfo;
+        return myTransform.eulerAngles;
     }
 
     private IEnumerator Squish()

@@ -239,8 +239,7 @@ public class ItemDetails : MonoBehaviour
     private Collider2D[] Cast()
     {
         // Radius 1.25 on itemLayer defines which items count as adjacent.
-        Collider2D[] hit = Physics2D.OverlapCircleAll(myTranform.position, 1.25f, itemLayer);
-        return hit;
+        return Physics2D.OverlapCircleAll(myTranform.position, 1.25f, itemLayer);
     }
 
     private void OnTriggerEnter2D(Collider2D collision)

@@ -116,7 +116,7 @@ public class ItemGroup : MonoBehaviour
 
     private void FindCenter()
     {
-        Vector2 totalPos = new Vector3(0f,0f,0f);
+        Vector2 totalPos = new Vector2(0f, 0f);
         foreach (ItemDetails item in myItems)
         {
             totalPos += item.GetPosition();

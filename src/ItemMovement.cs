@@ -93,8 +93,7 @@ public class ItemMovement : MonoBehaviour
     {
         // Mirror about the wall normal: heading (1,-1) into a floor with normal (0,1) leaves as
         // (1,1).
-        Vector2 dir = Vector2.Reflect(mDir, normal);
-        mDir = dir;
+        mDir = Vector2.Reflect(mDir, normal);
         myAudioSource.pitch = Random.Range(0.9f, 1.1f);
         myAudioSource.clip = ricochetClip;
         myAudioSource.Play();

@@ -97,7 +97,7 @@ public class RugScaler : MonoBehaviour
 
             createdFurniture = true;      
             var obj = livingRoomObjs[Random.Range(0, livingRoomObjs.Length)];
-            var itemInstance = Instantiate(obj, myTransform.position, myTransform.rotation);
+            Instantiate(obj, myTransform.position, myTransform.rotation);
         }
     }
 

@@ -20,7 +20,7 @@ public class TimerController : MonoBehaviour
         {
             PlayerPrefs.SetInt("TimerPref", 0);
         }
-        UpdateTimerUI(PlayerPrefs.GetInt("TimerPref") == 0 ? false : true);
+        UpdateTimerUI(PlayerPrefs.GetInt("TimerPref") != 0);
     }
 
     // Update is called once per frame
@@ -55,7 +55,7 @@ public class TimerController : MonoBehaviour
     /// </summary>
     public void UpdateTimerUI(bool newBool)
     {
-        newBool = PlayerPrefs.GetInt("TimerPref") == 0 ? false : true;
+        newBool = PlayerPrefs.GetInt("TimerPref") != 0;
         
         if(newBool)
         {

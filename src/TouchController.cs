@@ -116,8 +116,7 @@ public class TouchController : MonoBehaviour
             return;
         }
 
-        Vector3[] touchDetails = new Vector3[3];
-        touchDetails = GetDirection(touch);
+        Vector3[] touchDetails = GetDirection(touch);
 
         if(CheckCornerOfScreen(touchDetails[0], ControlLocation_Movement) && CheckType(touchDetails[2], ControlType_Movement))
         {
