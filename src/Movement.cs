@@ -164,12 +164,12 @@ public class Movement : MonoBehaviour
 
         // Half the drag distance, capped at 1: a 1.2-unit drag gives 0.6 × normalSpeed, and 2
         // units or more give full speed. Drags under 0.35 units leave targetSpeed unchanged.
-        float clippedY = Mathf.Clamp(Vector2.Distance(firstTouch, currTouch) / 2, 0, 1);
+        float clippedDistance = Mathf.Clamp(Vector2.Distance(firstTouch, currTouch) / 2, 0, 1);
         if(Vector2.Distance(firstTouch, currTouch) >= 0.35)
         {
             if (TouchController.touchController.ControlType_Movement != "Swipe") 
             {
-                targetSpeed = clippedY * normalSpeed;
+                targetSpeed = clippedDistance * normalSpeed;
             }
             else
             {

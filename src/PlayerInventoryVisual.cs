@@ -16,14 +16,14 @@ public class PlayerInventoryVisual : MonoBehaviour
     /// Entry i fills slot i, so the array must cover every slot. An empty slot clears the world
     /// sprite and shows emptySprite on the canvas.
     /// </summary>
-    public void UpdateListings(Sprite[] topThreeItems)
+    public void UpdateListings(Sprite[] itemSprites)
     {
         for (int i = 0; i < myImages.Length; i++)
         {
-            if (topThreeItems[i] != null)
+            if (itemSprites[i] != null)
             {
-                myImages[i].sprite = topThreeItems[i];
-                myImagesCanvas[i].sprite = topThreeItems[i];
+                myImages[i].sprite = itemSprites[i];
+                myImagesCanvas[i].sprite = itemSprites[i];
             }
             else
             {

@@ -53,11 +53,11 @@ public class TimerController : MonoBehaviour
     /// The argument is overwritten by the saved preference, so this only re-applies the stored
     /// state.
     /// </summary>
-    public void UpdateTimerUI(bool newBool)
+    public void UpdateTimerUI(bool timerOn)
     {
-        newBool = PlayerPrefs.GetInt("TimerPref") != 0;
+        timerOn = PlayerPrefs.GetInt("TimerPref") != 0;
         
-        if(newBool)
+        if(timerOn)
         {
             visible = true;
             buttonText.text = "Timer On";
